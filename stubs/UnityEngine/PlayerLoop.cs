@@ -129,6 +129,7 @@ namespace UnityEngine
                 Console.WriteLine(e);
             }
             coroutine.frame = frameCount;
+            // A little less than the wait, so that summed frame lengths that round low still reach it.
             if (coroutine.routine.Current is WaitForSeconds wait)
                 coroutine.until = Time.time + wait.seconds - 0.0001f;
         }
