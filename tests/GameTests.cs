@@ -81,6 +81,17 @@ public class GameTests
         Play("wait 1.2");
     }
 
+    /// <summary>The first egg draws the collectible; its mini-game opens and the prize is saved.</summary>
+    static int WinMiniGame(int draw, string game, string key)
+    {
+        StartAtStage3();
+        SeedFor(() => UnityEngine.Random.Range(0, 11) == draw);
+        OpenEgg(1);
+        int number = Enumerable.Range(0, 5).Single(i => Find(game + i).activeSelf);
+        Assert.True(PlayerPrefs.HasKey(key + " " + number));
+        return number;
+    }
+
     [Fact]
     public void LoadingOpensStage1WhenTheBarIsFullAndStopsAtHalfWithoutNetwork()
     {
@@ -227,11 +238,7 @@ public class GameTests
     [Fact]
     public void GirlsGamePartsStayOnlyOnTheirOwnSlotsAndTheDialogShowsTheGirl()
     {
-        StartAtStage3();
-        SeedFor(() => UnityEngine.Random.Range(0, 11) == 0);
-        OpenEgg(1);
-        int girl = Enumerable.Range(0, 5).Single(i => Find("GirlsGame" + i).activeSelf);
-        Assert.True(PlayerPrefs.HasKey("PriceGirl " + girl));
+        int girl = WinMiniGame(0, "GirlsGame", "PriceGirl");
 
         void Drag(int part, Vector3 to) => Play("click GirlsGame.SelectedPart Girl" + girl + "Part" + part,
             $"down {to.x} {to.y}", $"up {to.x} {to.y}");
@@ -255,11 +262,7 @@ public class GameTests
     [Fact]
     public void DogGameTurnsPiecesAndTheDialogShowsTheDogWhenAllStandAtZero()
     {
-        StartAtStage3();
-        SeedFor(() => UnityEngine.Random.Range(0, 11) == 1);
-        OpenEgg(1);
-        int dog = Enumerable.Range(0, 5).Single(i => Find("DogGame" + i).activeSelf);
-        Assert.True(PlayerPrefs.HasKey("PriceDog " + dog));
+        int dog = WinMiniGame(1, "DogGame", "PriceDog");
 
         Transform first = Find("Dog" + dog + "Piece0").transform;
         float before = first.eulerAngles.z;
