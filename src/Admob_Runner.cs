@@ -116,6 +116,10 @@ public class Admob_Runner : MonoBehaviour {
         var extras = new VungleRewardedVideoMediationExtras();
         extras.SetAllPlacements(new string[] { _vungleRewardedId });
         videoView = RewardBasedVideoAd.Instance;
+        // The instance is shared and this runs again after each close, so the handlers are
+        // removed before they are added, to stay subscribed once.
+        videoView.OnAdRewarded -= VideoHandelReward;
+        videoView.OnAdClosed -= VideoAdClosed;
         videoView.OnAdRewarded += VideoHandelReward;
         videoView.OnAdClosed += VideoAdClosed;
         AdRequest request = new AdRequest.Builder()
@@ -126,10 +130,11 @@ public class Admob_Runner : MonoBehaviour {
     }
 
     /// <summary>
-    /// A new interstitial is created and loaded after each close, so a later ShowInterstitial has
-    /// something to show.
+    /// The closed interstitial is destroyed, and a new one is created and loaded, so a later
+    /// ShowInterstitial has something to show.
     /// </summary>
     private void InterstitialHandelClosed(object sender, EventArgs args) {
+        interstitial.Destroy();
         RequestInterstitial();
     }
 

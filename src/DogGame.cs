@@ -78,8 +78,9 @@ public class DogGame : MonoBehaviour {
         }
 
         // Each click turns the piece 90 degrees clockwise, for example 90 to 0. eulerAngles reads
-        // back in 0 to 360, so 0 minus 90 becomes 270.
-        int newZ = (int)transformObj.eulerAngles.z;
+        // back in 0 to 360, so 0 minus 90 becomes 270. It is rounded, as it may read back just
+        // under a whole angle.
+        int newZ = Mathf.RoundToInt(transformObj.eulerAngles.z);
         newZ -= 90;
 
         transformObj.rotation = Quaternion.Euler(new Vector3(0, 0, newZ));

@@ -67,7 +67,7 @@ public class Stage2 : MonoBehaviour
             {
                 TouchPos1 = mainCam.ScreenToWorldPoint(Input.mousePosition);
                 Trail.SetActive(true);
-                CutImage.fillOrigin = (mainCam.ScreenToWorldPoint(Input.mousePosition).y > CutImage.transform.position.x) ? 1 : 0;
+                CutImage.fillOrigin = (mainCam.ScreenToWorldPoint(Input.mousePosition).y > CutImage.transform.position.y) ? 1 : 0;
             }
 
             if (Input.GetMouseButton(0))

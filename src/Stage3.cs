@@ -153,6 +153,18 @@ public class Stage3 : MonoBehaviour
         yield return new WaitForSeconds(0.4f);
 
         AllRestore();
+
+        // The sixth egg ends the round here as it does in OkButtonCorountine.
+        if (ScoreOpenEgg == 6)
+        {
+            GlobalData.IsFirstGame = false;
+
+            BlackPanel.Play("Close");
+
+            yield return new WaitForSeconds(0.35f);
+
+            SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+        }
     }
 
     IEnumerator SelectedEggsCorountine(int numberEgg)

@@ -225,14 +225,26 @@ public class GameTests
 
         Assert.Contains("Rewarded video", Output(() => Play("click Stage3.Buttons Video", "wait 0.1")));
         Assert.Equal("Close", State("ButtonsDLC"));
+        // The shared video, loaded again on its close, keeps one close handler of the runner.
+        Admob_Runner runner = UnityEngine.Object.FindObjectOfType<Admob_Runner>();
+        Delegate closed = (Delegate)typeof(GoogleMobileAds.Api.RewardBasedVideoAd).GetField("OnAdClosed",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GoogleMobileAds.Api.RewardBasedVideoAd.Instance);
+        Assert.Single(closed.GetInvocationList(), d => d.Target == runner);
         Times(8, "click Stage3.TapEgg");
         Play("wait 1");
         Assert.True(Find("CompliteObj").activeSelf);
+        Play("click Stage3.OkeyButton", "wait 2.3");
 
-        SeedFor(() => UnityEngine.Random.Range(0, 20) <= 5);
-        Play("click Stage3.SelectedEggs 2", "wait 0.6", "click Stage3.Buttons Exit", "wait 0.5");
-        Assert.False(Find("OpenedEgg").activeSelf);
-        Assert.False(Find("Egg2").activeSelf);
+        for (int egg = 2; egg <= 6; egg++)
+        {
+            SeedFor(() => UnityEngine.Random.Range(0, 20) <= 5);
+            Play("click Stage3.SelectedEggs " + egg, "wait 0.6", "click Stage3.Buttons Exit", "wait 0.5");
+            Assert.False(Find("OpenedEgg").activeSelf);
+            Assert.False(Find("Egg" + egg).activeSelf);
+        }
+        // Leaving the sixth egg ends the round too.
+        Play("wait 0.5");
+        Assert.True(Find("Stage1").activeSelf);
     }
 
     [Fact]
@@ -268,6 +280,10 @@ public class GameTests
         float before = first.eulerAngles.z;
         Play("click DogGame.RotatePart Dog" + dog + "Piece0");
         Assert.Equal((before + 270) % 360, first.eulerAngles.z);
+        // An angle read back just under 90 still turns to 0.
+        first.rotation = Quaternion.Euler(new Vector3(0, 0, 89.999f));
+        Play("click DogGame.RotatePart Dog" + dog + "Piece0");
+        Assert.Equal(0, first.eulerAngles.z);
 
         for (int piece = 0; piece < 4; piece++)
         {

@@ -74,6 +74,8 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => loaded;
 
+        public void Destroy() => loaded = false;
+
         public void Show()
         {
             loaded = false;

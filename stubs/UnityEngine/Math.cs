@@ -82,6 +82,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
+
+        public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 
     public static class Random
