@@ -66,7 +66,7 @@ public class Stage1 : MonoBehaviour
         {
             // This is positive while the building is to the right of the car. LevelComplite waits
             // until it drops to 1 or below.
-            distanceCarAndBuild = (float)BuildObj.transform.position.x - CarAnim.transform.position.x;
+            distanceCarAndBuild = BuildObj.transform.position.x - CarAnim.transform.position.x;
         }
     }
 
