@@ -337,15 +337,12 @@ public class Stage3 : MonoBehaviour
 
             yield return new WaitForSeconds(0.5f);
 
-            bool checkPrise = false;
-
             switch (RandomNumber)
             {
                 case 0:
-                    checkPrise = CheckFullPrise("girls");
                     // CheckFullPrise returns true while at least one item is still unowned, so the
                     // retry loop below always ends.
-                    if (checkPrise)
+                    if (CheckFullPrise("girls"))
                     {
                         CheckFullPrise("girls");
                         int randomPrize = Random.Range(0, GirlsGame.Length);
@@ -369,8 +366,7 @@ public class Stage3 : MonoBehaviour
                     }
                     break;
                 case 1:
-                    checkPrise = CheckFullPrise("dogs");
-                    if (checkPrise)
+                    if (CheckFullPrise("dogs"))
                     {
                         int randomPrize = Random.Range(0, DocsGame.Length);
                         while (GlobalData.PriceDog[randomPrize] == 1)
