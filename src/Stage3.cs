@@ -442,12 +442,12 @@ public class Stage3 : MonoBehaviour
     void OpenOtherPrize()
     {
         // Minor prizes may repeat, and winning one again simply saves 1 again.
-        int a = Random.Range(0, OtherPrize.Length);
+        int randomPrize = Random.Range(0, OtherPrize.Length);
 
         CompliteObj.SetActive(true);
-        CompliteObjImagePrise.sprite = OtherPrize[a];
-        GlobalData.PriseOther[a] = 1;
-        PlayerPrefs.SetInt("PriseOther " + a, GlobalData.PriseOther[a]);
+        CompliteObjImagePrise.sprite = OtherPrize[randomPrize];
+        GlobalData.PriseOther[randomPrize] = 1;
+        PlayerPrefs.SetInt("PriseOther " + randomPrize, GlobalData.PriseOther[randomPrize]);
     }
 
     public void LevelComplite(int _type)
